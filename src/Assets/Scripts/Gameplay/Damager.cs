@@ -25,3 +25,15 @@ public class EntityData {
   public int Balance = 100;
   public int Defence = 25;
 }
+
+public class Damager : MonoBehaviour {
+  public DamageInfo info;
+
+  private void OnTriggerEnter2D(Collider2D collision) {
+    if (collision.TryGetComponent<Player>(out Player player)) {
+      var dmg = new DamageInfo(info);
+      dmg.dir = (player.transform.Pos() - transform.Pos()).normalized;
+      player.Health.Damage(dmg);
+    }
+  }
+}

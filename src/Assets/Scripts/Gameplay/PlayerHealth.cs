@@ -63,6 +63,7 @@ public class PlayerHealth : MonoBehaviour {
     if (dmg.freeze) {
       Freeze();
     }
+    if (dmg.burn) Burn();
   }
 
   void Freeze() {

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+// Shows a field in the inspector without letting it be edited.
+public class DisplayWithoutEditAttribute : PropertyAttribute { }

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Entity : MonoBehaviour {
+  public SpriteRenderer sr;
+}

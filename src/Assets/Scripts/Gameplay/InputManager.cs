@@ -1,0 +1,9 @@
+// The one enabled InputMaster that the player's parts read.
+public static class InputManager {
+  public static InputMaster Input { get; } = Enabled(new InputMaster());
+
+  static InputMaster Enabled(InputMaster input) {
+    input.Enable();
+    return input;
+  }
+}

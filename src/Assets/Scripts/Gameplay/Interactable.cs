@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface Interactable {
+  void Interact(PlayerInteraction player);
+  GameObject GetObject();
+  float GetDistance();
+}

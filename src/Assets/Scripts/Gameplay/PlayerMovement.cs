@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class PlayerMovement : MonoBehaviour {
+  public bool spawnWithAnim;
+  public bool rolling;
+  public bool dead;
+  public bool inVoid;
+  Rigidbody2D rb;
+  bool frozen;
+
+  public void Init(Player _player) {
+    rb = GetComponent<Rigidbody2D>();
+  }
+
+  public void Spawn(Vector2 pos) {
+    rb.position = pos;
+    dead = false;
+  }
+
+  public void Knock(Vector2 dir, float strength) {
+    if (!frozen) rb.position += dir * strength;
+  }
+
+  public void Freeze(bool freeze) => frozen = freeze;
+}

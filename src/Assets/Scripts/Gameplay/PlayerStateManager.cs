@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayerStateManager : MonoBehaviour {
+  public bool swimming;
+
+  public void Init(Player _player) { }
+}

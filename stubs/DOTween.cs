@@ -1,0 +1,90 @@
+// Small working replacement of DOTween (DG.Tweening), written from the game's calls: each tween
+// interpolates its target over the engine's frames with its ease, then calls onComplete.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening {
+  public delegate void TweenCallback();
+  public enum Ease { Unset, OutCirc, InCirc, InQuart }
+
+  public class Tween {
+    static readonly List<Tween> tweens = new();
+    public TweenCallback onComplete;
+    internal readonly object target;
+    internal readonly Action<float> set;
+    internal bool killed;
+    readonly float duration;
+    float time;
+    Ease ease;
+
+    internal Tween(object target, float duration, Action<float> set) {
+      this.target = target;
+      this.duration = duration;
+      this.set = set;
+      tweens.Add(this);
+    }
+
+    public Tween SetEase(Ease e) { ease = e; return this; }
+
+    internal static void Tick(float step) {
+      tweens.RemoveAll(t => t.killed);
+      foreach (var t in tweens.ToArray()) Engine.Guard(() => t.Step(step));
+    }
+
+    internal static void KillAll(object target) => tweens.ForEach(t => t.killed |= t.target == target);
+
+    void Step(float step) {
+      if (killed) return;
+      time += step;
+      float x = Math.Min(time / duration, 1);
+      set(ease switch {
+        Ease.OutCirc => MathF.Sqrt(1 - (x - 1) * (x - 1)),
+        Ease.InCirc => 1 - MathF.Sqrt(1 - x * x),
+        Ease.InQuart => x * x * x * x,
+        _ => 1 - (1 - x) * (1 - x)
+      });
+      if (x < 1) return;
+      killed = true;
+      onComplete?.Invoke();
+    }
+  }
+
+  public static class ShortcutExtensions {
+    public static void Kill(this Tween t, bool complete = false) {
+      if (t == null || t.killed) return;
+      t.killed = true;
+      if (complete) { t.set(1); t.onComplete?.Invoke(); }
+    }
+
+    public static void DOKill(this Transform t) => Tween.KillAll(t);
+
+    public static Tween DOMove(this Rigidbody2D rb, Vector2 to, float duration) {
+      var from = rb.position;
+      return new Tween(rb, duration, k => rb.position = from + (to - from) * k);
+    }
+
+    public static Tween DOScale(this Transform t, float to, float duration) {
+      var from = t.localScale;
+      return new Tween(t, duration, k => t.localScale = from + (new Vector3(to, to, to) - from) * k);
+    }
+
+    public static Tween DOFade(this CanvasGroup group, float to, float duration) {
+      var from = group.alpha;
+      return new Tween(group, duration, k => group.alpha = from + (to - from) * k);
+    }
+
+    public static Tween DOColor(this SpriteRenderer sr, Color to, float duration) {
+      var from = sr.color;
+      return new Tween(sr, duration, k => sr.color = Color.Lerp(from, to, k));
+    }
+  }
+
+  public static class DOVirtual {
+    public static Tween DelayedCall(float delay, TweenCallback callback) {
+      var t = new Tween(null, delay, k => { });
+      t.onComplete += callback;
+      return t;
+    }
+  }
+}
