@@ -1,6 +1,4 @@
-// The host's part (Unity's): registers the scenes and builds the player prefab, loads the first scene
-// and runs frames. Typed lines are the devices: "click" presses the Play Online button, and
-// "<control path> <numbers>" sets a control. Each on-screen text that changes is printed.
+// The host's part (Unity's): the scenes, the player prefab, the frames; typed lines are the devices.
 using System;
 using System.Reflection;
 using Cinemachine;
@@ -30,63 +28,57 @@ public static class Program {
 
   public static void Register() {
     SceneManager.scenes["Loading"] = () => {
-      var loading = Make("Loading").AddComponent<LoadingManager>();
+      var loading = Add<LoadingManager>("Loading");
       loading.group = loading.gameObject.AddComponent<CanvasGroup>();
-      loading.text = Make("Status", loading.gameObject).AddComponent<TextMeshProUGUI>();
+      loading.text = Add<TextMeshProUGUI>("Status", loading.gameObject);
       loading.loadAfter = "Menu";
     };
     SceneManager.scenes["Menu"] = () => {
-      var menu = Make("Menu").AddComponent<MenuManager>();
-      menu.playOnline = playOnline = Make("Play Online", menu.gameObject).AddComponent<Button>();
+      var menu = Add<MenuManager>("Menu");
+      menu.playOnline = playOnline = Add<Button>("Play Online", menu.gameObject);
       playOnline.onClick = menu.PlayOnline;
-      Make("Label", playOnline.gameObject).AddComponent<TextMeshProUGUI>().text = "Play Online";
+      Add<TextMeshProUGUI>("Label", playOnline.gameObject).text = "Play Online";
     };
     SceneManager.scenes["World"] = () => {
-      Make("Main Camera", null, 0, 0, -10).AddComponent<Camera>();
+      Add<Camera>("Main Camera").transform.position = new Vector3(0, 0, -10);
       VoidMat = new Material();
       PlayerPrefab = new GameObject("Player") { build = BuildPlayer };
-      var gm = Make("GameManager").AddComponent<GameManager>();
-      typeof(GameManager).GetField("playerPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gm, PlayerPrefab);
-      typeof(GameManager).GetField("networkPlayerPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gm, new NetworkPrefabRef { prefab = PlayerPrefab });
-      var hpBar = Make("HP Bar").AddComponent<HealthBarScript>().gameObject;
-      Make("HP", hpBar).AddComponent<TextMeshProUGUI>();
-      Make("Fill", hpBar).AddComponent<Image>();
-      var deathScreen = Make("Death Screen");
-      deathScreen.AddComponent<CanvasGroup>().alpha = 0;
-      deathScreen.AddComponent<DeathEffectManager>();
-      var chest = Make("Chest", null, 3).AddComponent<Chest>();
-      chest.gameObject.AddComponent<Collider2D>();
+      var gm = Add<GameManager>("GameManager");
+      void Set(string field, object value) => typeof(GameManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gm, value);
+      Set("playerPrefab", PlayerPrefab);
+      Set("networkPlayerPrefab", new NetworkPrefabRef { prefab = PlayerPrefab });
+      var hpBar = Add<HealthBarScript>("HP Bar").gameObject;
+      hpBar.AddComponent<Image>();
+      Add<TextMeshProUGUI>("HP", hpBar);
+      Add<DeathEffectManager>("Death Screen").gameObject.AddComponent<CanvasGroup>().alpha = 0;
+      var chest = Add<Collider2D>("Chest", null, 3).gameObject.AddComponent<Chest>();
       chest.itemPrefab = new GameObject("Item") { build = BuildItem };
-      chest.items.Add(new ItemSlot(new ItemObj { name = "Coin", sprite = new Sprite() }, 3));
-      chest.items.Add(new ItemSlot(new ItemObj { name = "Sword", sprite = new Sprite() }, 1));
-      var damager = Make("Damager", null, -3).AddComponent<Damager>();
-      damager.gameObject.AddComponent<Collider2D>();
-      damager.info.damage = 50;
-      var line = Make("Line", null, 0, -4);
-      Make("Renderer", line).AddComponent<LineRenderer>().gameObject.AddComponent<LineSetter>();
-      for (int i = 0; i < 3; i++) Make("Point", line, i * 2, i % 2);
+      var coin = new ItemObj { name = "Coin", sprite = new Sprite() };
+      chest.items.AddRange(new[] { new ItemSlot(coin, 3), new ItemSlot(coin, 1) });
+      Add<Collider2D>("Damager", null, -3).gameObject.AddComponent<Damager>().info.damage = 50;
+      var line = Add<Transform>("Line", null, 0, -4).gameObject;
+      Add<LineRenderer>("Renderer", line).gameObject.AddComponent<LineSetter>();
+      for (int i = 0; i < 3; i++) Add<Transform>("Point", line, i * 2, i % 2);
     };
   }
 
   static GameObject BuildPlayer() {
     var root = new GameObject("Player");
-    Make("Visuals", root).AddComponent<PlayerVisuals>().gameObject.AddComponent<SpriteRenderer>();
-    Make("State", root).AddComponent<PlayerStateManager>();
-    var health = Make("Health", root).AddComponent<PlayerHealth>();
-    health.burnParticles = Make("Burn", health.gameObject).AddComponent<ParticleSystem>();
-    health.freezeParticles = Make("Freeze", health.gameObject).AddComponent<ParticleSystem>();
-    health.freezeSprite = Make("Frozen", health.gameObject).AddComponent<SpriteRenderer>();
+    Add<SpriteRenderer>("Visuals", root).gameObject.AddComponent<PlayerVisuals>();
+    Add<PlayerStateManager>("State", root);
+    var health = Add<PlayerHealth>("Health", root);
+    health.burnParticles = Add<ParticleSystem>("Burn", health.gameObject);
+    health.freezeParticles = Add<ParticleSystem>("Freeze", health.gameObject);
+    health.freezeSprite = Add<SpriteRenderer>("Frozen", health.gameObject);
     health.freezeSprite.color = Color.clear;
-    var hand = Make("Hand", root).AddComponent<PlayerHand>();
-    Make("Held", hand.gameObject).AddComponent<SpriteRenderer>();
-    hand.TmousePos = Make("Cursor", root).transform;
-    hand.vcam = Make("Virtual Camera", root).AddComponent<CinemachineVirtualCamera>();
-    var interaction = Make("Interaction", root).AddComponent<PlayerInteraction>();
-    interaction.gameObject.AddComponent<Collider2D>().radius = 1.5f;
-    interaction.prompt = Make("Prompt", interaction.gameObject).transform;
-    interaction.promptGroup = interaction.prompt.gameObject.AddComponent<CanvasGroup>();
-    var namer = Make("Name", root).AddComponent<PlayerNamer>();
-    namer.gameObject.AddComponent<TextMeshProUGUI>();
+    var hand = Add<PlayerHand>("Hand", root);
+    Add<SpriteRenderer>("Held", hand.gameObject);
+    hand.TmousePos = Add<Transform>("Cursor", root);
+    hand.vcam = Add<CinemachineVirtualCamera>("Virtual Camera", root);
+    var interaction = Add<Collider2D>("Interaction", root).gameObject.AddComponent<PlayerInteraction>();
+    interaction.GetComponent<Collider2D>().radius = 1.5f;
+    interaction.prompt = (interaction.promptGroup = Add<CanvasGroup>("Prompt", interaction.gameObject)).transform;
+    var namer = Add<TextMeshProUGUI>("Name", root).gameObject.AddComponent<PlayerNamer>();
     root.AddComponent<NetworkObject>();
     root.AddComponent<PlayerMovement>();
     root.AddComponent<Rigidbody2D>();
@@ -99,18 +91,18 @@ public static class Program {
   }
 
   static GameObject BuildItem() {
-    var item = new GameObject("Item");
-    Make("Sprite", item).AddComponent<SpriteRenderer>();
-    item.AddComponent<Rigidbody2D>();
-    item.AddComponent<Collider2D>().radius = 0.3f;
-    item.AddComponent<ItemScript>();
-    return item;
+    var item = Add<ItemScript>("Item");
+    Add<SpriteRenderer>("Sprite", item.gameObject);
+    item.gameObject.AddComponent<Rigidbody2D>();
+    item.gameObject.AddComponent<Collider2D>().radius = 0.3f;
+    return item.gameObject;
   }
 
-  static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0) {
+  // A new object with a component (none more for Transform), under a parent at a local position.
+  static T Add<T>(string name, GameObject parent = null, float x = 0, float y = 0) where T : Component, new() {
     var obj = new GameObject(name);
     obj.transform.parent = parent?.transform;
-    obj.transform.localPosition = new Vector3(x, y, z);
-    return obj;
+    obj.transform.localPosition = new Vector3(x, y, 0);
+    return typeof(T) == typeof(Transform) ? obj.GetComponent<T>() : obj.AddComponent<T>();
   }
 }

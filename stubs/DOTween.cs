@@ -1,5 +1,5 @@
-// Small working replacement of DOTween (DG.Tweening), written from the game's calls: each tween
-// interpolates its target over the engine's frames with its ease, then calls onComplete.
+// Small working replacement of DOTween (DG.Tweening), written from the game's calls: each tween moves its
+// target over the engine's frames along its ease, then calls onComplete.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,18 +11,16 @@ namespace DG.Tweening {
   public class Tween {
     static readonly List<Tween> tweens = new();
     public TweenCallback onComplete;
-    internal readonly object target;
-    internal readonly Action<float> set;
+    internal object target;
     internal bool killed;
-    readonly float duration;
-    float time;
+    Action<float> set;
+    float duration, time;
     Ease ease;
 
-    internal Tween(object target, float duration, Action<float> set) {
-      this.target = target;
-      this.duration = duration;
-      this.set = set;
-      tweens.Add(this);
+    internal static Tween To(object target, float duration, Action<float> set) {
+      var t = new Tween { target = target, duration = duration, set = set };
+      tweens.Add(t);
+      return t;
     }
 
     public Tween SetEase(Ease e) { ease = e; return this; }
@@ -32,12 +30,9 @@ namespace DG.Tweening {
       foreach (var t in tweens.ToArray()) Engine.Guard(() => t.Step(step));
     }
 
-    internal static void KillAll(object target) => tweens.ForEach(t => t.killed |= t.target == target);
-
     void Step(float step) {
       if (killed) return;
-      time += step;
-      float x = Math.Min(time / duration, 1);
+      float x = Math.Min((time += step) / duration, 1);
       set(ease switch {
         Ease.OutCirc => MathF.Sqrt(1 - (x - 1) * (x - 1)),
         Ease.InCirc => 1 - MathF.Sqrt(1 - x * x),
@@ -48,41 +43,38 @@ namespace DG.Tweening {
       killed = true;
       onComplete?.Invoke();
     }
+
+    internal static void KillAll(object target) => tweens.ForEach(t => t.killed |= t.target == target);
   }
 
   public static class ShortcutExtensions {
-    public static void Kill(this Tween t, bool complete = false) {
-      if (t == null || t.killed) return;
-      t.killed = true;
-      if (complete) { t.set(1); t.onComplete?.Invoke(); }
-    }
-
+    public static void Kill(this Tween t, bool complete) { if (t != null) t.killed = true; }
     public static void DOKill(this Transform t) => Tween.KillAll(t);
 
     public static Tween DOMove(this Rigidbody2D rb, Vector2 to, float duration) {
       var from = rb.position;
-      return new Tween(rb, duration, k => rb.position = from + (to - from) * k);
+      return Tween.To(rb, duration, k => rb.position = from + (to - from) * k);
     }
 
     public static Tween DOScale(this Transform t, float to, float duration) {
       var from = t.localScale;
-      return new Tween(t, duration, k => t.localScale = from + (new Vector3(to, to, to) - from) * k);
+      return Tween.To(t, duration, k => t.localScale = from + (new Vector3(to, to, to) - from) * k);
     }
 
     public static Tween DOFade(this CanvasGroup group, float to, float duration) {
       var from = group.alpha;
-      return new Tween(group, duration, k => group.alpha = from + (to - from) * k);
+      return Tween.To(group, duration, k => group.alpha = from + (to - from) * k);
     }
 
     public static Tween DOColor(this SpriteRenderer sr, Color to, float duration) {
       var from = sr.color;
-      return new Tween(sr, duration, k => sr.color = Color.Lerp(from, to, k));
+      return Tween.To(sr, duration, k => sr.color = Color.Lerp(from, to, k));
     }
   }
 
   public static class DOVirtual {
     public static Tween DelayedCall(float delay, TweenCallback callback) {
-      var t = new Tween(null, delay, k => { });
+      var t = Tween.To(null, delay, k => { });
       t.onComplete += callback;
       return t;
     }

@@ -1,6 +1,4 @@
-// Plain stand-in of Photon Fusion and its cloud (Fusion, Fusion.Sockets), written from the game's calls:
-// a runner on this machine joins the session, spawns prefabs with state authority and reports players
-// joining and leaving; a [Networked] property's OnChanged is called after its value changes.
+// Plain stand-in of Photon Fusion and its cloud (Fusion, Fusion.Sockets), written from the game's calls.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,6 +8,17 @@ using UnityEngine;
 namespace Fusion {
   public class NetworkedAttribute : Attribute { public string OnChanged; }
   public class _32 { }
+  public record struct PlayerRef(int PlayerId);
+  public struct NetworkPrefabRef { public GameObject prefab; public static NetworkPrefabRef Empty => default; }
+  public enum GameMode { Shared }
+  public class StartGameArgs { public GameMode GameMode; public string SessionName; public int Scene; public NetworkSceneManagerDefault SceneManager; }
+  public class NetworkSceneManagerDefault : MonoBehaviour { }
+  public struct NetworkInput { }
+  public enum ShutdownReason { }
+  public static class NetworkRunnerCallbackArgs { public class ConnectRequest { } }
+  public struct SimulationMessagePtr { }
+  public class SessionInfo { }
+  public class HostMigrationToken { }
 
   public struct NetworkString<TSize> {
     string value;
@@ -26,30 +35,16 @@ namespace Fusion {
     readonly Dictionary<PropertyInfo, object> values = new();
 
     protected void LateUpdate() {
-      foreach (var p in GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-        var networked = p.GetCustomAttribute<NetworkedAttribute>();
-        var value = networked == null ? null : p.GetValue(this);
-        if (networked == null || Equals(value, values.GetValueOrDefault(p, Activator.CreateInstance(p.PropertyType)))) continue;
-        values[p] = value;
-        GetType().GetMethod(networked.OnChanged).Invoke(null, new[] { Activator.CreateInstance(typeof(Changed<>).MakeGenericType(GetType()), this) });
-      }
+      foreach (var p in GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        if (p.GetCustomAttribute<NetworkedAttribute>() is { } networked && !Equals(p.GetValue(this), values.GetValueOrDefault(p, Activator.CreateInstance(p.PropertyType)))) {
+          values[p] = p.GetValue(this);
+          GetType().GetMethod(networked.OnChanged).Invoke(null, new[] { Activator.CreateInstance(typeof(Changed<>).MakeGenericType(GetType()), this) });
+        }
     }
   }
 
   // An object that no runner spawned is local, and this machine has state authority over it.
   public class NetworkObject : MonoBehaviour { public bool HasStateAuthority { get; set; } = true; }
-
-  public record struct PlayerRef(int PlayerId);
-  public struct NetworkPrefabRef { public GameObject prefab; public static NetworkPrefabRef Empty => default; }
-  public enum GameMode { Shared }
-  public class StartGameArgs { public GameMode GameMode; public string SessionName; public int Scene; public NetworkSceneManagerDefault SceneManager; }
-  public class NetworkSceneManagerDefault : MonoBehaviour { }
-  public struct NetworkInput { }
-  public enum ShutdownReason { }
-  public static class NetworkRunnerCallbackArgs { public class ConnectRequest { } }
-  public struct SimulationMessagePtr { }
-  public class SessionInfo { }
-  public class HostMigrationToken { }
 
   public interface INetworkRunnerCallbacks {
     void OnPlayerJoined(NetworkRunner runner, PlayerRef player);
@@ -61,22 +56,12 @@ namespace Fusion {
     public bool ProvideInput;
     public StartGameArgs Args;
     public PlayerRef LocalPlayer = new(1);
-
     public void AddCallbacks(INetworkRunnerCallbacks c) => callbacks.Add(c);
-
-    public Task StartGame(StartGameArgs args) {
-      Args = args;
-      Join(LocalPlayer);
-      return Task.CompletedTask;
-    }
-
-    // The session's reports of a player joining or leaving.
+    public Task StartGame(StartGameArgs args) { Args = args; Join(LocalPlayer); return Task.CompletedTask; }
     public void Join(PlayerRef player) => callbacks.ForEach(c => c.OnPlayerJoined(this, player));
     public void Leave(PlayerRef player) => callbacks.ForEach(c => c.OnPlayerLeft(this, player));
-
     public NetworkObject Spawn(NetworkPrefabRef prefab, Vector3 position, Quaternion rotation, PlayerRef inputAuthority) =>
       Instantiate(prefab.prefab, position, rotation).GetComponent<NetworkObject>();
-
     public void Despawn(NetworkObject obj) => Destroy(obj.gameObject);
   }
 }

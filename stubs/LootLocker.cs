@@ -1,7 +1,5 @@
-// Plain stand-in of the LootLocker sign-in service (LootLocker.Requests), written from the game's calls.
-// Its settings, for a test or the person running: LootLockerSDKManager.reachable (false when the
-// environment variable LOOTLOCKER_UNREACHABLE is set) and playerName, the name the service keeps for
-// the player (LOOTLOCKER_PLAYER_NAME, else "Guest").
+// Plain stand-in of the LootLocker sign-in service (LootLocker.Requests). Settings, for a test or the person
+// running: reachable (off when LOOTLOCKER_UNREACHABLE is set) and playerName (LOOTLOCKER_PLAYER_NAME, else "Guest").
 using System;
 
 namespace LootLocker.Requests {
@@ -12,10 +10,8 @@ namespace LootLocker.Requests {
   public static class LootLockerSDKManager {
     public static bool reachable = Environment.GetEnvironmentVariable("LOOTLOCKER_UNREACHABLE") == null;
     public static string playerName = Environment.GetEnvironmentVariable("LOOTLOCKER_PLAYER_NAME") ?? "Guest";
-
-    public static void StartGuestSession(Action<LootLockerGuestSessionResponse> onComplete) =>
-      onComplete(new() { success = reachable, player_identifier = reachable ? Guid.NewGuid().ToString() : null });
-
-    public static void GetPlayerName(Action<PlayerNameResponse> onComplete) => onComplete(new() { success = reachable, name = playerName });
+    public static void StartGuestSession(Action<LootLockerGuestSessionResponse> done) =>
+      done(new() { success = reachable, player_identifier = reachable ? Guid.NewGuid().ToString() : null });
+    public static void GetPlayerName(Action<PlayerNameResponse> done) => done(new() { success = reachable, name = playerName });
   }
 }

@@ -1,13 +1,12 @@
-// Plain stand-in of the Unity engine and its Unity-made packages (UnityEngine, UnityEngine.UI,
-// UnityEngine.SceneManagement, UnityEngine.InputSystem, TMPro, Cinemachine), written from the game's calls.
-// Nothing renders: Engine.Frame runs the scripts' lifecycle, the trigger physics and the tweens.
+// Plain stand-in of the Unity engine and its packages (UnityEngine, .UI, .SceneManagement, .InputSystem,
+// TMPro, Cinemachine), written from the game's calls. Nothing renders: Engine.Frame runs the scripts.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 
-#pragma warning disable CS0660, CS0661 // Object: == compares destroyed objects equal to null, as in Unity
+#pragma warning disable CS0660, CS0661
 namespace UnityEngine {
   public struct Vector2 {
     public float x, y;
@@ -16,7 +15,7 @@ namespace UnityEngine {
     public float magnitude => MathF.Sqrt(x * x + y * y);
     public Vector2 normalized => magnitude > 0 ? this * (1 / magnitude) : zero;
     public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
-    public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
+    public static Vector2 operator -(Vector2 a, Vector2 b) => a + b * -1;
     public static Vector2 operator *(Vector2 a, float k) => new(a.x * k, a.y * k);
     public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
     public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
@@ -29,7 +28,7 @@ namespace UnityEngine {
     public static Vector3 zero => default;
     public static Vector3 up => new(0, 1, 0);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
-    public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
+    public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1;
     public static Vector3 operator *(Vector3 a, float k) => new(a.x * k, a.y * k, a.z * k);
   }
 
@@ -45,21 +44,16 @@ namespace UnityEngine {
   }
 
   public static class Mathf {
-    public const float PI = MathF.PI, Rad2Deg = 180 / MathF.PI;
+    public const float PI = MathF.PI, Rad2Deg = 180 / PI;
     public static float Sin(float x) => MathF.Sin(x);
     public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     public static int RoundToInt(float x) => (int)MathF.Round(x);
     public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
+    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0, 1);
   }
 
-  public static class Random {
-    static readonly System.Random random = new();
-    public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
-  }
-
-  public static class Time { public static float deltaTime = 0.02f; }
-
+  public static class Random { public static float Range(float min, float max) => min + System.Random.Shared.NextSingle() * (max - min); }
+  public static class Time { public static float deltaTime; }
   public class PropertyAttribute : Attribute { }
   public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
   public class SpaceAttribute : PropertyAttribute { }
@@ -71,7 +65,7 @@ namespace UnityEngine {
     public static bool operator ==(Object a, Object b) => a is null || a.destroyed ? b is null || b.destroyed : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
     public static void Destroy(Object obj) => (obj as GameObject)?.Kill();
-    // A prefab here is a GameObject whose build function the host gave: each copy is built anew.
+    // A prefab is a GameObject with the host's build function: each copy is built anew.
     public static GameObject Instantiate(GameObject prefab, Vector3 position, Quaternion rotation) {
       var copy = prefab.build();
       copy.transform.position = position;
@@ -83,38 +77,26 @@ namespace UnityEngine {
   public class GameObject : Object {
     internal static List<GameObject> all = new();
     internal List<Component> comps = new();
-    bool active = true;
     public Func<GameObject> build;
-
-    public GameObject(string name = "GameObject") {
-      this.name = name;
-      comps.Add(new Transform { gameObject = this });
-      all.Add(this);
-    }
-
+    public bool activeSelf { get; private set; } = true;
+    public GameObject(string name) { this.name = name; comps.Add(new Transform { gameObject = this }); all.Add(this); }
     public GameObject gameObject => this;
     public Transform transform => (Transform)comps[0];
-    public bool activeSelf => active;
-    public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
-    public void SetActive(bool value) => active = value;
+    public bool activeInHierarchy => activeSelf && (transform.parent?.gameObject.activeInHierarchy ?? true);
+    public void SetActive(bool value) => activeSelf = value;
+    public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
+    public T[] GetComponentsInChildren<T>() => comps.OfType<T>().Concat(transform.children.SelectMany(c => c.GetComponentsInChildren<T>())).ToArray();
 
-    // As Unity's loader does, a null serialized List or [Serializable] class of the game is filled before Awake.
+    // Fills null serialized Lists and [Serializable] classes of the game, as Unity's loader does.
     public T AddComponent<T>() where T : Component, new() {
       var c = new T { gameObject = this, name = name };
-      foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-        var t = f.FieldType;
-        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null && (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)
-          || t.IsDefined(typeof(SerializableAttribute)) && t.IsClass && t.Assembly == typeof(Object).Assembly && !t.IsSubclassOf(typeof(Object)))) f.SetValue(c, Activator.CreateInstance(t));
-      }
+      foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        if (f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.FieldType.Name == "List`1"
+          || f.FieldType.IsDefined(typeof(SerializableAttribute)) && f.FieldType.Assembly == GetType().Assembly)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
       comps.Add(c);
       Engine.Call(c, "Awake");
       return c;
     }
-
-    public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-    public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-    public T[] GetComponentsInChildren<T>() => Tree().SelectMany(g => g.comps.OfType<T>()).ToArray();
-    IEnumerable<GameObject> Tree() => transform.children.SelectMany(c => c.gameObject.Tree()).Prepend(this);
 
     internal void Kill() {
       foreach (var child in transform.children.ToArray()) child.gameObject.Kill();
@@ -130,7 +112,7 @@ namespace UnityEngine {
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+    public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
     public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
     public T GetComponentInParent<T>() => GetComponent<T>() is T c ? c : transform.parent is null ? default : transform.parent.GetComponentInParent<T>();
     public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
@@ -145,8 +127,7 @@ namespace UnityEngine {
     public Transform GetChild(int index) => children[index];
   }
 
-  public class Behaviour : Component { public bool enabled = true; }
-  public class MonoBehaviour : Behaviour { }
+  public class MonoBehaviour : Component { }
   public class ScriptableObject : Object { }
   public class Sprite : Object { }
   public class Animator : Component { }
@@ -154,78 +135,61 @@ namespace UnityEngine {
   public class SpriteRenderer : Component { public Sprite sprite; public Color color = Color.white; }
   public class ParticleSystem : Component { public bool isPlaying; public void Play() => isPlaying = true; }
   public class Rigidbody2D : Component { public Vector2 position { get => transform.position; set => transform.position = value; } }
-  public class Collider2D : Behaviour { public float radius = 0.5f; }
-
-  public class Material : Object {
-    readonly Dictionary<string, Vector3> vectors = new();
-    public void SetVector(string name, Vector3 value) => vectors[name] = value;
-    public Vector3 GetVector(string name) => vectors[name];
-  }
+  public class Collider2D : Component { public bool enabled = true; public float radius = 0.5f; }
+  public class Material : Object { public Dictionary<string, Vector3> vectors = new(); public void SetVector(string name, Vector3 value) => vectors[name] = value; }
 
   public class LineRenderer : Component {
-    Vector3[] points = { };
-    public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
-    public void SetPositions(Vector3[] positions) => positions.CopyTo(points, 0);
-    public Vector3 GetPosition(int index) => points[index];
+    public Vector3[] positions = { };
+    public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
+    public void SetPositions(Vector3[] values) => values.CopyTo(positions, 0);
   }
 
-  // A plain screen of 800x600 pixels, 50 pixels a world unit, centred on the camera.
+  // A screen of 800x600 pixels, 50 to a world unit, centred on the camera.
   public class Camera : Component {
     public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault();
-    public Vector3 ScreenToWorldPoint(Vector3 s) => transform.position + new Vector3((s.x - 400) / 50, (s.y - 300) / 50, 0);
-    public Vector3 WorldToScreenPoint(Vector3 w) => new((w.x - transform.position.x) * 50 + 400, (w.y - transform.position.y) * 50 + 300, 0);
+    public Vector3 ScreenToWorldPoint(Vector3 s) => transform.position + new Vector3(s.x - 400, s.y - 300, 0) * 0.02f;
+    public Vector3 WorldToScreenPoint(Vector3 w) => (w - transform.position) * 50 + new Vector3(400, 300, 0);
   }
 
   public static class Resources {
-    public static T Load<T>(string path) where T : Object, new() =>
-      File.Exists(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png")) ? new T { name = path } : null;
+    public static T Load<T>(string path) where T : Object, new() => File.Exists(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png")) ? new T { name = path } : null;
   }
 
-  // The host's part: runs frames of the game.
   public static class Engine {
     static HashSet<(Collider2D, Collider2D)> touching = new();
 
-    public static void Run(float seconds, float step = 0.02f) {
-      for (float t = 0; t < seconds; t += step) Frame(step);
+    public static void Run(float seconds) {
+      for (float t = 0; t < seconds; t += 0.02f) Frame(0.02f);
     }
 
+    // Lifecycle and trigger messages are called by name, private ones too, as Unity does.
     public static void Frame(float step) {
       Time.deltaTime = step;
+      SceneManagement.SceneManager.Load();
       var live = Object.FindObjectsOfType<Component>();
       foreach (var c in live) if (!c.started && c != null) { c.started = true; Call(c, "Start"); }
       Each(live, "FixedUpdate");
-      Physics();
-      Each(live, "Update");
-      Each(live, "LateUpdate");
-      DG.Tweening.Tween.Tick(step);
-    }
-
-    static void Each(Component[] live, string method) {
-      foreach (var c in live) if (c != null) Call(c, method);
-    }
-
-    static void Physics() {
       var cols = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
       var now = new HashSet<(Collider2D, Collider2D)>();
       for (int i = 0; i < cols.Length; i++)
         for (int j = i + 1; j < cols.Length; j++)
           if (Vector2.Distance(cols[i].transform.position, cols[j].transform.position) < cols[i].radius + cols[j].radius) now.Add((cols[i], cols[j]));
-      Send(now.Except(touching), "OnTriggerEnter2D");
-      Send(touching.Except(now), "OnTriggerExit2D");
+      foreach (var (a, b) in now.Except(touching).ToList()) { Each(a.gameObject.comps.ToArray(), "OnTriggerEnter2D", b); Each(b.gameObject.comps.ToArray(), "OnTriggerEnter2D", a); }
+      foreach (var (a, b) in touching.Except(now).ToList()) { Each(a.gameObject.comps.ToArray(), "OnTriggerExit2D", b); Each(b.gameObject.comps.ToArray(), "OnTriggerExit2D", a); }
       touching = now;
+      Each(live, "Update");
+      Each(live, "LateUpdate");
+      DG.Tweening.Tween.Tick(step);
     }
 
-    static void Send(IEnumerable<(Collider2D, Collider2D)> pairs, string message) {
-      foreach (var (a, b) in pairs.ToList()) {
-        foreach (var c in a.gameObject.comps.ToList()) if (c != null) Call(c, message, b);
-        foreach (var c in b.gameObject.comps.ToList()) if (c != null) Call(c, message, a);
-      }
+    static void Each(Component[] live, string method, params object[] args) {
+      foreach (var c in live) if (c != null) Call(c, method, args);
     }
 
-    // Lifecycle and messages are called by name, private ones included; an exception is printed and the frame goes on.
     internal static void Call(object target, string method, params object[] args) =>
       Guard(() => target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, args));
 
+    // An exception in a script's callback is printed and the frame goes on.
     internal static void Guard(Action action) {
       try { action(); } catch (Exception e) { Console.WriteLine(e.InnerException ?? e); }
     }
@@ -233,18 +197,22 @@ namespace UnityEngine {
 }
 
 namespace UnityEngine.SceneManagement {
-  public struct Scene { public string name; public int buildIndex; }
+  public struct Scene { public int buildIndex; }
 
   public static class SceneManager {
-    // The host's: each scene by name, in build order, with the function that builds its objects.
-    public static Dictionary<string, Action> scenes = new();
-    static string active;
-    public static Scene GetActiveScene() => new() { name = active, buildIndex = scenes.Keys.ToList().IndexOf(active) };
+    public static Dictionary<string, Action> scenes = new(); // the host's: each scene, in build order, and what builds it
+    static string active, next;
+    public static Scene GetActiveScene() => new() { buildIndex = scenes.Keys.ToList().IndexOf(active) };
     public static void LoadSceneAsync(string name) => LoadScene(name);
-    public static void LoadScene(string name) {
+    public static void LoadScene(string name) => next = name;
+
+    // Loads the scene asked for at the start of the next frame, as Unity does.
+    internal static void Load() {
+      if (next == null) return;
       foreach (var g in GameObject.all.ToArray()) Object.Destroy(g);
-      active = name;
-      scenes[name]();
+      active = next;
+      next = null;
+      scenes[active]();
     }
   }
 }
@@ -257,7 +225,7 @@ namespace UnityEngine.UI {
 namespace UnityEngine.InputSystem {
   public class InputAction {
     internal static List<InputAction> enabled = new();
-    internal readonly string control;
+    internal string control;
     internal float[] value = { };
     public Action<CallbackContext> started, performed, canceled;
     public InputAction(string binding) => control = binding;
@@ -269,7 +237,7 @@ namespace UnityEngine.InputSystem {
     }
   }
 
-  // The stand-in device: the host sets a control (like "<Mouse>/position") to a value.
+  // The device: the host sets a control (like "<Mouse>/position") to a value.
   public static class InputSystem {
     public static void Set(string control, params float[] value) {
       foreach (var a in InputAction.enabled.Where(a => a.control == control).ToList()) {

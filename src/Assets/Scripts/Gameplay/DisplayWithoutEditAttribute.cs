@@ -1,4 +1,3 @@
 using UnityEngine;
 
-// Shows a field in the inspector without letting it be edited.
 public class DisplayWithoutEditAttribute : PropertyAttribute { }

@@ -1,4 +1,3 @@
-// The one enabled InputMaster that the player's parts read.
 public static class InputManager {
   public static InputMaster Input { get; } = Enabled(new InputMaster());
 

@@ -1,14 +1,10 @@
 using UnityEngine.InputSystem;
 
-// The Input System's generated class for the game's controls: the Player map, each action bound to its control.
 public class InputMaster {
-  public PlayerActions Player { get; } = new PlayerActions();
+  public PlayerActions Player = new PlayerActions();
 
   public void Enable() {
-    Player.AimMouse.Enable();
-    Player.AimController.Enable();
-    Player.Scroll.Enable();
-    Player.Interact.Enable();
+    foreach (var action in new[] { Player.AimMouse, Player.AimController, Player.Scroll, Player.Interact }) action.Enable();
   }
 
   public class PlayerActions {
