@@ -15,7 +15,6 @@ public static class Program {
   static Button playOnline;
 
   public static void Main(string[] args) {
-    TextMeshProUGUI.changed += t => Console.WriteLine(t.name + ": " + t.text);
     Register();
     SceneManager.LoadScene(args.Length > 0 ? args[0] : "Loading");
     Engine.Run(2);
@@ -98,7 +97,7 @@ public static class Program {
     return item.gameObject;
   }
 
-  // A new object with a component (none more for Transform), under a parent at a local position.
+  // A new object with a component (none more for a Transform).
   static T Add<T>(string name, GameObject parent = null, float x = 0, float y = 0) where T : Component, new() {
     var obj = new GameObject(name);
     obj.transform.parent = parent?.transform;

@@ -1,5 +1,5 @@
-// Small working replacement of DOTween (DG.Tweening), written from the game's calls: each tween moves its
-// target over the engine's frames along its ease, then calls onComplete.
+// Small working replacement of DOTween (DG.Tweening), written from the game's calls: tweens move their
+// targets over the engine's frames.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -50,26 +50,10 @@ namespace DG.Tweening {
   public static class ShortcutExtensions {
     public static void Kill(this Tween t, bool complete) { if (t != null) t.killed = true; }
     public static void DOKill(this Transform t) => Tween.KillAll(t);
-
-    public static Tween DOMove(this Rigidbody2D rb, Vector2 to, float duration) {
-      var from = rb.position;
-      return Tween.To(rb, duration, k => rb.position = from + (to - from) * k);
-    }
-
-    public static Tween DOScale(this Transform t, float to, float duration) {
-      var from = t.localScale;
-      return Tween.To(t, duration, k => t.localScale = from + (new Vector3(to, to, to) - from) * k);
-    }
-
-    public static Tween DOFade(this CanvasGroup group, float to, float duration) {
-      var from = group.alpha;
-      return Tween.To(group, duration, k => group.alpha = from + (to - from) * k);
-    }
-
-    public static Tween DOColor(this SpriteRenderer sr, Color to, float duration) {
-      var from = sr.color;
-      return Tween.To(sr, duration, k => sr.color = Color.Lerp(from, to, k));
-    }
+    public static Tween DOMove(this Rigidbody2D rb, Vector2 to, float duration) { var from = rb.position; return Tween.To(rb, duration, k => rb.position = from + (to - from) * k); }
+    public static Tween DOScale(this Transform t, float to, float duration) { var from = t.localScale; return Tween.To(t, duration, k => t.localScale = from + (new Vector3(to, to, to) - from) * k); }
+    public static Tween DOFade(this CanvasGroup group, float to, float duration) { var from = group.alpha; return Tween.To(group, duration, k => group.alpha = from + (to - from) * k); }
+    public static Tween DOColor(this SpriteRenderer sr, Color to, float duration) { var from = sr.color; return Tween.To(sr, duration, k => sr.color = Color.Lerp(from, to, k)); }
   }
 
   public static class DOVirtual {

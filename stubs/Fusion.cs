@@ -14,11 +14,11 @@ namespace Fusion {
   public class StartGameArgs { public GameMode GameMode; public string SessionName; public int Scene; public NetworkSceneManagerDefault SceneManager; }
   public class NetworkSceneManagerDefault : MonoBehaviour { }
   public struct NetworkInput { }
-  public enum ShutdownReason { }
-  public static class NetworkRunnerCallbackArgs { public class ConnectRequest { } }
   public struct SimulationMessagePtr { }
+  public enum ShutdownReason { }
   public class SessionInfo { }
   public class HostMigrationToken { }
+  public static class NetworkRunnerCallbackArgs { public class ConnectRequest { } }
 
   public struct NetworkString<TSize> {
     string value;
@@ -43,7 +43,7 @@ namespace Fusion {
     }
   }
 
-  // An object that no runner spawned is local, and this machine has state authority over it.
+  // Not spawned by a runner (offline), or spawned by this machine's: this machine has state authority.
   public class NetworkObject : MonoBehaviour { public bool HasStateAuthority { get; set; } = true; }
 
   public interface INetworkRunnerCallbacks {

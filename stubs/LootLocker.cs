@@ -1,5 +1,5 @@
-// Plain stand-in of the LootLocker sign-in service (LootLocker.Requests). Settings, for a test or the person
-// running: reachable (off when LOOTLOCKER_UNREACHABLE is set) and playerName (LOOTLOCKER_PLAYER_NAME, else "Guest").
+// Plain stand-in of the LootLocker sign-in service (LootLocker.Requests). Its settings: reachable
+// (false when LOOTLOCKER_UNREACHABLE is set) and playerName (LOOTLOCKER_PLAYER_NAME, else "Guest").
 using System;
 
 namespace LootLocker.Requests {

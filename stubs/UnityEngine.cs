@@ -1,5 +1,5 @@
 // Plain stand-in of the Unity engine and its packages (UnityEngine, .UI, .SceneManagement, .InputSystem,
-// TMPro, Cinemachine), written from the game's calls. Nothing renders: Engine.Frame runs the scripts.
+// TMPro, Cinemachine), written from the game's calls. Nothing renders; on-screen texts are printed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,9 +8,7 @@ using System.Reflection;
 
 #pragma warning disable CS0660, CS0661
 namespace UnityEngine {
-  public struct Vector2 {
-    public float x, y;
-    public Vector2(float x, float y) { this.x = x; this.y = y; }
+  public record struct Vector2(float x, float y) {
     public static Vector2 zero => default;
     public float magnitude => MathF.Sqrt(x * x + y * y);
     public Vector2 normalized => magnitude > 0 ? this * (1 / magnitude) : zero;
@@ -22,9 +20,7 @@ namespace UnityEngine {
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
   }
 
-  public struct Vector3 {
-    public float x, y, z;
-    public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+  public record struct Vector3(float x, float y, float z) {
     public static Vector3 zero => default;
     public static Vector3 up => new(0, 1, 0);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -34,12 +30,9 @@ namespace UnityEngine {
 
   public struct Quaternion { public static Quaternion identity => default; }
 
-  public struct Color {
-    public float r, g, b, a;
-    public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
+  public record struct Color(float r, float g, float b, float a = 1) {
     public static Color clear => default;
     public static Color white => new(1, 1, 1);
-    public static Color red => new(1, 0, 0);
     public static Color Lerp(Color x, Color y, float t) => new(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
   }
 
@@ -65,7 +58,7 @@ namespace UnityEngine {
     public static bool operator ==(Object a, Object b) => a is null || a.destroyed ? b is null || b.destroyed : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
     public static void Destroy(Object obj) => (obj as GameObject)?.Kill();
-    // A prefab is a GameObject with the host's build function: each copy is built anew.
+    // A prefab is built anew by the function the host gave it.
     public static GameObject Instantiate(GameObject prefab, Vector3 position, Quaternion rotation) {
       var copy = prefab.build();
       copy.transform.position = position;
@@ -87,7 +80,7 @@ namespace UnityEngine {
     public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
     public T[] GetComponentsInChildren<T>() => comps.OfType<T>().Concat(transform.children.SelectMany(c => c.GetComponentsInChildren<T>())).ToArray();
 
-    // Fills null serialized Lists and [Serializable] classes of the game, as Unity's loader does.
+    // Fills null serialized Lists and [Serializable] classes, as Unity's loader does.
     public T AddComponent<T>() where T : Component, new() {
       var c = new T { gameObject = this, name = name };
       foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -136,7 +129,10 @@ namespace UnityEngine {
   public class ParticleSystem : Component { public bool isPlaying; public void Play() => isPlaying = true; }
   public class Rigidbody2D : Component { public Vector2 position { get => transform.position; set => transform.position = value; } }
   public class Collider2D : Component { public bool enabled = true; public float radius = 0.5f; }
-  public class Material : Object { public Dictionary<string, Vector3> vectors = new(); public void SetVector(string name, Vector3 value) => vectors[name] = value; }
+  public class Material : Object {
+    public Dictionary<string, Vector3> vectors = new();
+    public void SetVector(string name, Vector3 value) => vectors[name] = value;
+  }
 
   public class LineRenderer : Component {
     public Vector3[] positions = { };
@@ -144,7 +140,7 @@ namespace UnityEngine {
     public void SetPositions(Vector3[] values) => values.CopyTo(positions, 0);
   }
 
-  // A screen of 800x600 pixels, 50 to a world unit, centred on the camera.
+  // 800x600 pixels, 50 to a unit.
   public class Camera : Component {
     public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault();
     public Vector3 ScreenToWorldPoint(Vector3 s) => transform.position + new Vector3(s.x - 400, s.y - 300, 0) * 0.02f;
@@ -152,7 +148,7 @@ namespace UnityEngine {
   }
 
   public static class Resources {
-    public static T Load<T>(string path) where T : Object, new() => File.Exists(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png")) ? new T { name = path } : null;
+    public static T Load<T>(string path) where T : Object, new() => File.Exists($"{AppContext.BaseDirectory}Resources/{path}.png") ? new T { name = path } : null;
   }
 
   public static class Engine {
@@ -162,7 +158,6 @@ namespace UnityEngine {
       for (float t = 0; t < seconds; t += 0.02f) Frame(0.02f);
     }
 
-    // Lifecycle and trigger messages are called by name, private ones too, as Unity does.
     public static void Frame(float step) {
       Time.deltaTime = step;
       SceneManagement.SceneManager.Load();
@@ -170,12 +165,9 @@ namespace UnityEngine {
       foreach (var c in live) if (!c.started && c != null) { c.started = true; Call(c, "Start"); }
       Each(live, "FixedUpdate");
       var cols = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
-      var now = new HashSet<(Collider2D, Collider2D)>();
-      for (int i = 0; i < cols.Length; i++)
-        for (int j = i + 1; j < cols.Length; j++)
-          if (Vector2.Distance(cols[i].transform.position, cols[j].transform.position) < cols[i].radius + cols[j].radius) now.Add((cols[i], cols[j]));
-      foreach (var (a, b) in now.Except(touching).ToList()) { Each(a.gameObject.comps.ToArray(), "OnTriggerEnter2D", b); Each(b.gameObject.comps.ToArray(), "OnTriggerEnter2D", a); }
-      foreach (var (a, b) in touching.Except(now).ToList()) { Each(a.gameObject.comps.ToArray(), "OnTriggerExit2D", b); Each(b.gameObject.comps.ToArray(), "OnTriggerExit2D", a); }
+      var now = cols.SelectMany(a => cols.Where(b => a != b && Vector2.Distance(a.transform.position, b.transform.position) < a.radius + b.radius).Select(b => (a, b))).ToHashSet();
+      foreach (var (a, b) in now.Except(touching).ToList()) Each(a.gameObject.comps.ToArray(), "OnTriggerEnter2D", b);
+      foreach (var (a, b) in touching.Except(now).ToList()) Each(a.gameObject.comps.ToArray(), "OnTriggerExit2D", b);
       touching = now;
       Each(live, "Update");
       Each(live, "LateUpdate");
@@ -189,7 +181,6 @@ namespace UnityEngine {
     internal static void Call(object target, string method, params object[] args) =>
       Guard(() => target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, args));
 
-    // An exception in a script's callback is printed and the frame goes on.
     internal static void Guard(Action action) {
       try { action(); } catch (Exception e) { Console.WriteLine(e.InnerException ?? e); }
     }
@@ -200,13 +191,12 @@ namespace UnityEngine.SceneManagement {
   public struct Scene { public int buildIndex; }
 
   public static class SceneManager {
-    public static Dictionary<string, Action> scenes = new(); // the host's: each scene, in build order, and what builds it
+    public static Dictionary<string, Action> scenes = new(); // the host's, in build order
     static string active, next;
     public static Scene GetActiveScene() => new() { buildIndex = scenes.Keys.ToList().IndexOf(active) };
     public static void LoadSceneAsync(string name) => LoadScene(name);
     public static void LoadScene(string name) => next = name;
 
-    // Loads the scene asked for at the start of the next frame, as Unity does.
     internal static void Load() {
       if (next == null) return;
       foreach (var g in GameObject.all.ToArray()) Object.Destroy(g);
@@ -237,7 +227,7 @@ namespace UnityEngine.InputSystem {
     }
   }
 
-  // The device: the host sets a control (like "<Mouse>/position") to a value.
+  // The device: the host sets a control to a value.
   public static class InputSystem {
     public static void Set(string control, params float[] value) {
       foreach (var a in InputAction.enabled.Where(a => a.control == control).ToList()) {
@@ -253,9 +243,8 @@ namespace UnityEngine.InputSystem {
 
 namespace TMPro {
   public class TextMeshProUGUI : UnityEngine.Component {
-    public static Action<TextMeshProUGUI> changed; // the host's: told of each text that changes
     string shown;
-    public string text { get => shown; set { if (shown != value) { shown = value; changed?.Invoke(this); } } }
+    public string text { get => shown; set { if (shown != value) Console.WriteLine(name + ": " + value); shown = value; } }
   }
 }
 

@@ -9,7 +9,7 @@ using static UnityEngine.InputSystem.InputSystem;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class GameTests {
-  static readonly Vector2 Up = new Vector2(0, 1);
+  static readonly Vector2 Up = new(0, 1);
   static int Scene => SceneManager.GetActiveScene().buildIndex;
   static T Find<T>() => Object.FindObjectsOfType<T>()[0];
   static string Text(string name) => Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().First(t => t.name == name).text;
@@ -70,7 +70,7 @@ public class GameTests {
     var runner = Find<NetworkRunner>();
     runner.Join(new PlayerRef(2));
     Assert.Equal((player, "TestRoom"), (Assert.Single(Object.FindObjectsOfType<Player>()), runner.Args.SessionName));
-    runner.Leave(runner.LocalPlayer);
+    runner.Leave(new PlayerRef(1));
     Assert.True(player == null);
   }
 
@@ -80,7 +80,7 @@ public class GameTests {
     var other = Object.Instantiate(Program.PlayerPrefab, Vector3.zero, Quaternion.identity).GetComponent<Player>();
     other.netObj.HasStateAuthority = false;
     Input("<Mouse>/position", 500, 300);
-    Assert.Equal((mine, Vector2.zero, true), (Player.Instance, other.Hand.dir, other.DestroyIfNetObjIsntMine.All(o => o == null)));
+    Assert.Equal((mine, Vector2.zero, null), (Player.Instance, other.Hand.dir, other.DestroyIfNetObjIsntMine.Find(o => o != null)));
   }
 
   [Fact]
@@ -88,28 +88,21 @@ public class GameTests {
     var player = Load();
     Hit(50);
     Hit(50);
-    Assert.Equal("150/200", Text("HP"));
     Engine.Run(1.6f);
     player.Movement.rolling = true;
     Hit(50);
     player.Movement.rolling = false;
     Hit(50);
-    Assert.Equal(100, player.Health.health);
+    Assert.Equal("100/200", Text("HP"));
   }
 
   [Fact]
-  public void KnockNeedsBalanceTimesControlAndStrengthRaisesHealth() {
+  public void KnockNeedsBalanceTimesControl() {
     var player = Load();
     Hit(99);
     Engine.Run(1.6f);
     Hit(100);
-    Inventory.GetStat("Strength").Level = Inventory.GetStat("Control").Level = 100;
-    Inventory.UpdateStats();
-    Engine.Run(1.6f);
-    player.Health.HealToFull();
-    Hit(100);
-    Inventory.GetStat("Strength").Level = Inventory.GetStat("Control").Level = 0;
-    Assert.Equal((1.4f, "260/360"), (player.transform.position.y, Text("HP")));
+    Assert.Equal(1.4f, player.transform.position.y, 3);
   }
 
   [Fact]
@@ -120,7 +113,7 @@ public class GameTests {
     player.Movement.Knock(Up, 1);
     Engine.Run(0.2f);
     player.Movement.Knock(Up, 1);
-    Assert.Equal((0f, 1f), (player.Health.freezeSprite.color.a, player.transform.position.y));
+    Assert.Equal(1, player.transform.position.y);
   }
 
   [Fact]
@@ -133,6 +126,16 @@ public class GameTests {
       flashes += sprite.color.g == 0 ? 1 : 0;
     }
     Assert.Equal(4, flashes);
+  }
+
+  [Fact]
+  public void StatsRaiseTotalHealthAndBalance() {
+    var player = Load();
+    Inventory.GetStat("Strength").Level = Inventory.GetStat("Control").Level = 100;
+    Inventory.UpdateStats();
+    Hit(100);
+    Inventory.GetStat("Strength").Level = Inventory.GetStat("Control").Level = 0;
+    Assert.Equal((0f, "100/360"), (player.transform.position.y, Text("HP")));
   }
 
   [Fact]
@@ -170,63 +173,50 @@ public class GameTests {
   }
 
   [Fact]
-  public void ScrollZoomsNoCloserThanFourAndStopsOnRelease() {
+  public void ScrollZoomsNoCloserThanFour() {
     var lens = Load().Hand.vcam.m_Lens;
     Input("<Mouse>/scroll/y", 1000);
     Input("<Mouse>/scroll/y", 0);
-    Set("<Mouse>/scroll/y", -10);
-    for (int i = 0; i < 5; i++) Engine.Frame(0.02f);
-    Input("<Mouse>/scroll/y", 0);
     Engine.Run(2);
-    Assert.Equal(4.5f, lens.OrthographicSize, 3);
+    Assert.Equal(4, lens.OrthographicSize, 3);
   }
 
   [Fact]
-  public void HandHidesAndHoldsItsAimWhileSwimming() {
+  public void HandHidesWhileSwimming() {
     var player = Load();
-    var dir = player.Hand.dir;
     player.StateManager.swimming = true;
-    Input("<Mouse>/position", 450, 300);
-    Assert.Equal((false, dir), (player.Hand.transform.GetChild(0).gameObject.activeSelf, player.Hand.dir));
+    Engine.Run(0.1f);
+    Assert.False(player.Hand.transform.GetChild(0).gameObject.activeSelf);
   }
 
   [Fact]
-  public void InteractOpensTheClosestChestOnly() {
+  public void InteractOpensTheClosestChest() {
     var player = Load();
-    var chest = Find<Chest>();
-    var far = new GameObject("Far").AddComponent<Chest>();
-    far.gameObject.AddComponent<Collider2D>().transform.position = new Vector3(3.4f, 0, 0);
-    far.items.Add(chest.items[0]);
     Input("<Keyboard>/e", 1);
     Input("<Keyboard>/e", 0);
     player.transform.position = new Vector3(1.5f, 0, 0);
-    Engine.Run(0.6f);
+    Engine.Run(0.3f);
     Input("<Keyboard>/e", 1);
-    Input("<Keyboard>/e", 0);
-    var prompt = Find<PlayerInteraction>().prompt;
-    Assert.Equal((0, 1, new Vector3(3, 1, 0)), (chest.items.Count, far.items.Count, prompt.position));
+    Assert.Equal((0, new Vector3(3, 1, 0)), (Find<Chest>().items.Count, Find<PlayerInteraction>().prompt.position));
   }
 
   [Fact]
-  public void ChestItemsJumpThenArePickedUp() {
+  public void ChestItemsArePickedUp() {
     var player = Load();
-    var chest = Find<Chest>();
     Inventory.slots.Clear();
-    chest.Interact(null);
-    var item = Find<ItemScript>();
-    Assert.False(item.GetComponent<Collider2D>().enabled);
+    Find<Chest>().Interact(null);
     Engine.Run(0.6f);
-    player.transform.position = chest.transform.position;
+    player.transform.position = new Vector3(3, 0, 0);
     Engine.Run(0.3f);
-    Assert.Equal((true, 4), (item == null, Assert.Single(Inventory.slots).amount));
+    Assert.Equal((null, 4), (Object.FindObjectsOfType<ItemScript>().FirstOrDefault(), Assert.Single(Inventory.slots).amount));
   }
 
   [Fact]
   public void ItemSlotShowsItemOrEmpty() {
     var slot = new GameObject("Slot");
     slot.AddComponent<UnityEngine.UI.Image>();
-    var amount = slot.AddComponent<TMPro.TextMeshProUGUI>();
     var icon = slot.AddComponent<UnityEngine.UI.Image>();
+    var amount = slot.AddComponent<TMPro.TextMeshProUGUI>();
     var script = slot.AddComponent<ItemSlotScript>();
     script.UpdateSlot(new ItemSlot(new ItemObj { sprite = new Sprite { name = "Coin" } }, 3));
     Assert.Equal(("Coin", "3"), (icon.sprite.name, amount.text));

@@ -1,8 +1,5 @@
 public static class InputManager {
-  public static InputMaster Input { get; } = Enabled(new InputMaster());
+  public static InputMaster Input = new InputMaster();
 
-  static InputMaster Enabled(InputMaster input) {
-    input.Enable();
-    return input;
-  }
+  static InputManager() => Input.Enable();
 }

@@ -9,7 +9,7 @@ public class PlayerVisuals : MonoBehaviour {
   }
 
   public void Dmg() {
-    sr.color = Color.red;
+    sr.color = new Color(1, 0, 0);
     sr.DOColor(Color.white, 0.2f);
   }
 }
