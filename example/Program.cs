@@ -19,7 +19,7 @@ public static class Program {
     SceneManager.LoadScene(args.Length > 0 ? args[0] : "Loading");
     Engine.Run(2);
     for (string line; (line = Console.ReadLine()) != null; Engine.Run(2)) {
-      var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+      var words = line.Split(' ');
       if (line == "click" && playOnline != null) playOnline.onClick();
       else if (words.Length > 1) InputSystem.Set(words[0], Array.ConvertAll(words[1..], float.Parse));
     }
@@ -39,7 +39,7 @@ public static class Program {
       Add<TextMeshProUGUI>("Label", playOnline.gameObject).text = "Play Online";
     };
     SceneManager.scenes["World"] = () => {
-      Add<Camera>("Main Camera").transform.position = new Vector3(0, 0, -10);
+      Add<Camera>("Main Camera");
       VoidMat = new Material();
       PlayerPrefab = new GameObject("Player") { build = BuildPlayer };
       var gm = Add<GameManager>("GameManager");
@@ -52,9 +52,9 @@ public static class Program {
       Add<DeathEffectManager>("Death Screen").gameObject.AddComponent<CanvasGroup>().alpha = 0;
       var chest = Add<Collider2D>("Chest", null, 3).gameObject.AddComponent<Chest>();
       chest.itemPrefab = new GameObject("Item") { build = BuildItem };
-      var coin = new ItemObj { name = "Coin", sprite = new Sprite() };
-      chest.items.AddRange(new[] { new ItemSlot(coin, 3), new ItemSlot(coin, 1) });
-      Add<Collider2D>("Damager", null, -3).gameObject.AddComponent<Damager>().info.damage = 50;
+      var coin = new ItemObj { sprite = new Sprite() };
+      chest.items = new() { new ItemSlot(coin, 3), new ItemSlot(coin, 1) };
+      Add<Collider2D>("Damager", null, -3).gameObject.AddComponent<Damager>().info = new DamageInfo { damage = 50 };
       var line = Add<Transform>("Line", null, 0, -4).gameObject;
       Add<LineRenderer>("Renderer", line).gameObject.AddComponent<LineSetter>();
       for (int i = 0; i < 3; i++) Add<Transform>("Point", line, i * 2, i % 2);
@@ -66,10 +66,10 @@ public static class Program {
     Add<SpriteRenderer>("Visuals", root).gameObject.AddComponent<PlayerVisuals>();
     Add<PlayerStateManager>("State", root);
     var health = Add<PlayerHealth>("Health", root);
+    health.entity = new EntityData();
     health.burnParticles = Add<ParticleSystem>("Burn", health.gameObject);
     health.freezeParticles = Add<ParticleSystem>("Freeze", health.gameObject);
     health.freezeSprite = Add<SpriteRenderer>("Frozen", health.gameObject);
-    health.freezeSprite.color = Color.clear;
     var hand = Add<PlayerHand>("Hand", root);
     Add<SpriteRenderer>("Held", hand.gameObject);
     hand.TmousePos = Add<Transform>("Cursor", root);
@@ -85,16 +85,16 @@ public static class Program {
     root.AddComponent<PlayerMisc>().voidMat = VoidMat;
     var player = root.AddComponent<Player>();
     player.Namer = namer;
-    player.DestroyIfNetObjIsntMine.AddRange(new[] { hand.TmousePos.gameObject, hand.vcam.gameObject, interaction.gameObject });
+    player.DestroyIfNetObjIsntMine = new() { hand.TmousePos.gameObject, hand.vcam.gameObject, interaction.gameObject };
     return root;
   }
 
   static GameObject BuildItem() {
-    var item = Add<ItemScript>("Item");
-    Add<SpriteRenderer>("Sprite", item.gameObject);
-    item.gameObject.AddComponent<Rigidbody2D>();
-    item.gameObject.AddComponent<Collider2D>().radius = 0.3f;
-    return item.gameObject;
+    var item = Add<Rigidbody2D>("Item").gameObject;
+    item.AddComponent<SpriteRenderer>();
+    item.AddComponent<Collider2D>().radius = 0.3f;
+    item.AddComponent<ItemScript>();
+    return item;
   }
 
   // A new object with a component (none more for a Transform).

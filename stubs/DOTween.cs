@@ -1,5 +1,4 @@
-// Small working replacement of DOTween (DG.Tweening), written from the game's calls: tweens move their
-// targets over the engine's frames.
+// Small working replacement of DOTween (DG.Tweening), written from the game's calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,7 +26,7 @@ namespace DG.Tweening {
 
     internal static void Tick(float step) {
       tweens.RemoveAll(t => t.killed);
-      foreach (var t in tweens.ToArray()) Engine.Guard(() => t.Step(step));
+      foreach (var t in tweens.ToArray()) Engine.Call(t, "Step", step);
     }
 
     void Step(float step) {

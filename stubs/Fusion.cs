@@ -43,7 +43,7 @@ namespace Fusion {
     }
   }
 
-  // Not spawned by a runner (offline), or spawned by this machine's: this machine has state authority.
+  // Spawned by this machine, or by no runner (offline): this machine has state authority.
   public class NetworkObject : MonoBehaviour { public bool HasStateAuthority { get; set; } = true; }
 
   public interface INetworkRunnerCallbacks {

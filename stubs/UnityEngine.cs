@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 
-#pragma warning disable CS0660, CS0661
 namespace UnityEngine {
   public record struct Vector2(float x, float y) {
     public static Vector2 zero => default;
@@ -64,28 +63,23 @@ namespace UnityEngine {
       copy.transform.position = position;
       return copy;
     }
-    public static T[] FindObjectsOfType<T>() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).ToArray();
+    public static T[] FindObjectsOfType<T>() => GameObject.all.Where(g => g.activeSelf).SelectMany(g => g.comps.OfType<T>()).ToArray();
   }
 
   public class GameObject : Object {
     internal static List<GameObject> all = new();
     internal List<Component> comps = new();
     public Func<GameObject> build;
-    public bool activeSelf { get; private set; } = true;
+    public bool activeSelf = true;
     public GameObject(string name) { this.name = name; comps.Add(new Transform { gameObject = this }); all.Add(this); }
     public GameObject gameObject => this;
     public Transform transform => (Transform)comps[0];
-    public bool activeInHierarchy => activeSelf && (transform.parent?.gameObject.activeInHierarchy ?? true);
     public void SetActive(bool value) => activeSelf = value;
     public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
     public T[] GetComponentsInChildren<T>() => comps.OfType<T>().Concat(transform.children.SelectMany(c => c.GetComponentsInChildren<T>())).ToArray();
 
-    // Fills null serialized Lists and [Serializable] classes, as Unity's loader does.
     public T AddComponent<T>() where T : Component, new() {
       var c = new T { gameObject = this, name = name };
-      foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        if (f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.FieldType.Name == "List`1"
-          || f.FieldType.IsDefined(typeof(SerializableAttribute)) && f.FieldType.Assembly == GetType().Assembly)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
       comps.Add(c);
       Engine.Call(c, "Awake");
       return c;
@@ -178,11 +172,10 @@ namespace UnityEngine {
       foreach (var c in live) if (c != null) Call(c, method, args);
     }
 
-    internal static void Call(object target, string method, params object[] args) =>
-      Guard(() => target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, args));
-
-    internal static void Guard(Action action) {
-      try { action(); } catch (Exception e) { Console.WriteLine(e.InnerException ?? e); }
+    // Calls a script's method by name, private ones too; an exception is printed and the frame goes on.
+    internal static void Call(object target, string method, params object[] args) {
+      try { target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, args); }
+      catch (TargetInvocationException e) { Console.WriteLine(e.InnerException); }
     }
   }
 }
@@ -221,8 +214,7 @@ namespace UnityEngine.InputSystem {
     public InputAction(string binding) => control = binding;
     public void Enable() => enabled.Add(this);
 
-    public struct CallbackContext {
-      internal float[] value;
+    public record struct CallbackContext(float[] value) {
       public T ReadValue<T>() => (T)(typeof(T) == typeof(Vector2) ? new Vector2(value[0], value[1]) : (object)value[0]);
     }
   }
@@ -232,7 +224,7 @@ namespace UnityEngine.InputSystem {
     public static void Set(string control, params float[] value) {
       foreach (var a in InputAction.enabled.Where(a => a.control == control).ToList()) {
         bool was = a.value.Any(v => v != 0), now = value.Any(v => v != 0);
-        var context = new InputAction.CallbackContext { value = a.value = value };
+        var context = new InputAction.CallbackContext(a.value = value);
         if (now && !was) a.started?.Invoke(context);
         if (now) a.performed?.Invoke(context);
         else if (was) a.canceled?.Invoke(context);

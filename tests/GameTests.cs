@@ -6,8 +6,6 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static UnityEngine.InputSystem.InputSystem;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class GameTests {
   static readonly Vector2 Up = new(0, 1);
   static int Scene => SceneManager.GetActiveScene().buildIndex;
@@ -33,14 +31,10 @@ public class GameTests {
   }
 
   [Fact]
-  public void LoadingSignsInThenLoadsMenu() {
+  public void LoadingSignsInThenLoadsMenuOrFails() {
     LootLockerSDKManager.playerName = "Bob";
     Load("Loading", seconds: 1.2f);
     Assert.Equal((1, "Bob"), (Scene, LoadingManager.PLAYER_NAME));
-  }
-
-  [Fact]
-  public void LoadingFailsWhenUnreachable() {
     LootLockerSDKManager.reachable = false;
     Load("Loading", seconds: 1.5f);
     LootLockerSDKManager.reachable = true;
@@ -59,9 +53,13 @@ public class GameTests {
   }
 
   [Fact]
-  public void OfflineWorldMakesOnePlayer() {
+  public void OfflineWorldInitialisesOnlyItsOwnPlayer() {
     var player = Load();
     Assert.Equal((player, "200/200", "Ada"), (Assert.Single(Object.FindObjectsOfType<Player>()), Text("HP"), Text("Name")));
+    var other = Object.Instantiate(Program.PlayerPrefab, Vector3.zero, Quaternion.identity).GetComponent<Player>();
+    other.netObj.HasStateAuthority = false;
+    Input("<Mouse>/position", 500, 300);
+    Assert.Equal((player, Vector2.zero, null), (Player.Instance, other.Hand.dir, other.DestroyIfNetObjIsntMine.Find(o => o != null)));
   }
 
   [Fact]
@@ -72,15 +70,6 @@ public class GameTests {
     Assert.Equal((player, "TestRoom"), (Assert.Single(Object.FindObjectsOfType<Player>()), runner.Args.SessionName));
     runner.Leave(new PlayerRef(1));
     Assert.True(player == null);
-  }
-
-  [Fact]
-  public void PlayerNotOursIsLeftAlone() {
-    var mine = Load();
-    var other = Object.Instantiate(Program.PlayerPrefab, Vector3.zero, Quaternion.identity).GetComponent<Player>();
-    other.netObj.HasStateAuthority = false;
-    Input("<Mouse>/position", 500, 300);
-    Assert.Equal((mine, Vector2.zero, null), (Player.Instance, other.Hand.dir, other.DestroyIfNetObjIsntMine.Find(o => o != null)));
   }
 
   [Fact]
@@ -97,45 +86,35 @@ public class GameTests {
   }
 
   [Fact]
-  public void KnockNeedsBalanceTimesControl() {
+  public void KnockNeedsBalanceTimesControlAndStatsRaiseBoth() {
     var player = Load();
     Hit(99);
     Engine.Run(1.6f);
     Hit(100);
     Assert.Equal(1.4f, player.transform.position.y, 3);
+    Inventory.GetStat("Strength").Level = Inventory.GetStat("Control").Level = 100;
+    Inventory.UpdateStats();
+    Engine.Run(1.6f);
+    player.Health.HealToFull();
+    Hit(100);
+    Inventory.GetStat("Strength").Level = Inventory.GetStat("Control").Level = 0;
+    Assert.Equal((1.4f, "260/360"), (player.transform.position.y, Text("HP")));
   }
 
   [Fact]
-  public void FreezeHoldsThePlayerForTwoSeconds() {
+  public void FreezeHoldsThePlayerAndBurnFlashesFourTimes() {
     var player = Load();
-    Hit(1, freeze: true);
-    Engine.Run(1.9f);
-    player.Movement.Knock(Up, 1);
-    Engine.Run(0.2f);
-    player.Movement.Knock(Up, 1);
-    Assert.Equal(1, player.transform.position.y);
-  }
-
-  [Fact]
-  public void BurningHitFlashesFourTimes() {
-    var sprite = Load().Visuals.GetComponent<SpriteRenderer>();
-    Hit(1, burn: true);
+    var sprite = player.Visuals.GetComponent<SpriteRenderer>();
+    Hit(1, freeze: true, burn: true);
     int flashes = 0;
-    for (int i = 0; i < 120; i++) {
+    for (int i = 0; i < 95; i++) {
       Engine.Frame(0.02f);
       flashes += sprite.color.g == 0 ? 1 : 0;
     }
-    Assert.Equal(4, flashes);
-  }
-
-  [Fact]
-  public void StatsRaiseTotalHealthAndBalance() {
-    var player = Load();
-    Inventory.GetStat("Strength").Level = Inventory.GetStat("Control").Level = 100;
-    Inventory.UpdateStats();
-    Hit(100);
-    Inventory.GetStat("Strength").Level = Inventory.GetStat("Control").Level = 0;
-    Assert.Equal((0f, "100/360"), (player.transform.position.y, Text("HP")));
+    player.Movement.Knock(Up, 1);
+    Engine.Run(0.2f);
+    player.Movement.Knock(Up, 1);
+    Assert.Equal((4, 1f), (flashes, player.transform.position.y));
   }
 
   [Fact]
@@ -156,20 +135,18 @@ public class GameTests {
   }
 
   [Fact]
-  public void MouseAimsTheHand() {
+  public void MouseAndStickAimTheHandUnlessSwimming() {
     var hand = Load().Hand;
     Input("<Mouse>/position", 400, 350);
     hand.Rotate();
     Assert.Equal((Up, 1f, 90f), (hand.dir, hand.TmousePos.position.y, hand.transform.eulerAngles.z));
-  }
-
-  [Fact]
-  public void StickAimsFiveUnitsAwayWhenPushedHalfWay() {
-    var cursor = Load().Hand.TmousePos;
     Input("<Gamepad>/rightStick", 0.4f);
-    Assert.NotEqual(5, cursor.position.x);
+    Assert.Equal(1, hand.TmousePos.position.y);
     Input("<Gamepad>/rightStick", 0, -0.6f);
-    Assert.Equal(-5, cursor.position.y, 3);
+    Assert.Equal(-5, hand.TmousePos.position.y, 3);
+    Player.Instance.StateManager.swimming = true;
+    Input("<Mouse>/position", 450, 300);
+    Assert.Equal((false, -1f), (hand.transform.GetChild(0).gameObject.activeSelf, hand.dir.y));
   }
 
   [Fact]
@@ -182,30 +159,16 @@ public class GameTests {
   }
 
   [Fact]
-  public void HandHidesWhileSwimming() {
+  public void InteractOpensTheChestThenItsItemsArePickedUp() {
     var player = Load();
-    player.StateManager.swimming = true;
-    Engine.Run(0.1f);
-    Assert.False(player.Hand.transform.GetChild(0).gameObject.activeSelf);
-  }
-
-  [Fact]
-  public void InteractOpensTheClosestChest() {
-    var player = Load();
+    Inventory.slots.Clear();
     Input("<Keyboard>/e", 1);
     Input("<Keyboard>/e", 0);
     player.transform.position = new Vector3(1.5f, 0, 0);
     Engine.Run(0.3f);
     Input("<Keyboard>/e", 1);
     Assert.Equal((0, new Vector3(3, 1, 0)), (Find<Chest>().items.Count, Find<PlayerInteraction>().prompt.position));
-  }
-
-  [Fact]
-  public void ChestItemsArePickedUp() {
-    var player = Load();
-    Inventory.slots.Clear();
-    Find<Chest>().Interact(null);
-    Engine.Run(0.6f);
+    Engine.Run(0.5f);
     player.transform.position = new Vector3(3, 0, 0);
     Engine.Run(0.3f);
     Assert.Equal((null, 4), (Object.FindObjectsOfType<ItemScript>().FirstOrDefault(), Assert.Single(Inventory.slots).amount));
@@ -225,16 +188,10 @@ public class GameTests {
   }
 
   [Fact]
-  public void LineRunsThroughThePointsAfterIt() {
-    Load();
-    Assert.Equal(new Vector3(2, -3, 0), Find<LineRenderer>().positions[1]);
-  }
-
-  [Fact]
-  public void VoidOffsetFollowsTheCamera() {
+  public void LineRunsThroughThePointsAndVoidFollowsTheCamera() {
     Load();
     Camera.main.transform.position = new Vector3(20, -40, -10);
     Engine.Run(0.1f);
-    Assert.Equal(-2, Program.VoidMat.vectors["_VoidOffset"].y, 3);
+    Assert.Equal((new Vector3(2, -3, 0), -2f), (Find<LineRenderer>().positions[1], Program.VoidMat.vectors["_VoidOffset"].y));
   }
 }

@@ -1,10 +1,7 @@
 using UnityEngine;
 
 public class PlayerMovement : MonoBehaviour {
-  public bool spawnWithAnim;
-  public bool rolling;
-  public bool dead;
-  public bool inVoid;
+  public bool spawnWithAnim, rolling, dead, inVoid;
   Rigidbody2D rb;
   bool frozen;
 
