@@ -1,4 +1,4 @@
-// The host's part (Unity's): the scenes, the player prefab, the frames; typed lines are the devices.
+// The host's part (Unity's): scenes, the player prefab, frames; typed lines are the devices.
 using System;
 using System.Reflection;
 using Cinemachine;
@@ -17,11 +17,11 @@ public static class Program {
   public static void Main(string[] args) {
     Register();
     SceneManager.LoadScene(args.Length > 0 ? args[0] : "Loading");
-    Engine.Run(2);
-    for (string line; (line = Console.ReadLine()) != null; Engine.Run(2)) {
+    for (var line = ""; line != null; line = Console.ReadLine()) {
       var words = line.Split(' ');
       if (line == "click" && playOnline != null) playOnline.onClick();
       else if (words.Length > 1) InputSystem.Set(words[0], Array.ConvertAll(words[1..], float.Parse));
+      Engine.Run(2);
     }
   }
 

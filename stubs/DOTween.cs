@@ -7,17 +7,16 @@ namespace DG.Tweening {
   public delegate void TweenCallback();
   public enum Ease { Unset, OutCirc, InCirc, InQuart }
 
-  public class Tween {
+  public class Tween(object target, float duration, Action<float> set) {
     static readonly List<Tween> tweens = new();
     public TweenCallback onComplete;
-    internal object target;
+    internal object target = target;
     internal bool killed;
-    Action<float> set;
-    float duration, time;
+    float time;
     Ease ease;
 
     internal static Tween To(object target, float duration, Action<float> set) {
-      var t = new Tween { target = target, duration = duration, set = set };
+      var t = new Tween(target, duration, set);
       tweens.Add(t);
       return t;
     }

@@ -20,16 +20,12 @@ namespace Fusion {
   public class HostMigrationToken { }
   public static class NetworkRunnerCallbackArgs { public class ConnectRequest { } }
 
-  public struct NetworkString<TSize> {
-    string value;
-    public static implicit operator NetworkString<TSize>(string s) => new() { value = s };
+  public record struct NetworkString<TSize>(string value) {
+    public static implicit operator NetworkString<TSize>(string s) => new(s);
     public override string ToString() => value ?? "";
   }
 
-  public class Changed<T> where T : NetworkBehaviour {
-    public T Behaviour;
-    public Changed(T behaviour) => Behaviour = behaviour;
-  }
+  public class Changed<T>(T behaviour) where T : NetworkBehaviour { public T Behaviour = behaviour; }
 
   public class NetworkBehaviour : MonoBehaviour {
     readonly Dictionary<PropertyInfo, object> values = new();
@@ -43,7 +39,7 @@ namespace Fusion {
     }
   }
 
-  // Spawned by this machine, or by no runner (offline): this machine has state authority.
+  // Spawned here or offline: this machine has state authority.
   public class NetworkObject : MonoBehaviour { public bool HasStateAuthority { get; set; } = true; }
 
   public interface INetworkRunnerCallbacks {

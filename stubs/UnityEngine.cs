@@ -47,7 +47,7 @@ namespace UnityEngine {
   public static class Random { public static float Range(float min, float max) => min + System.Random.Shared.NextSingle() * (max - min); }
   public static class Time { public static float deltaTime; }
   public class PropertyAttribute : Attribute { }
-  public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+  public class HeaderAttribute(string header) : PropertyAttribute { }
   public class SpaceAttribute : PropertyAttribute { }
   public class SerializeField : Attribute { }
 
@@ -66,17 +66,14 @@ namespace UnityEngine {
     public static T[] FindObjectsOfType<T>() => GameObject.all.Where(g => g.activeSelf).SelectMany(g => g.comps.OfType<T>()).ToArray();
   }
 
-  public class GameObject : Object {
+  public class GameObject : Component {
     internal static List<GameObject> all = new();
     internal List<Component> comps = new();
     public Func<GameObject> build;
     public bool activeSelf = true;
-    public GameObject(string name) { this.name = name; comps.Add(new Transform { gameObject = this }); all.Add(this); }
-    public GameObject gameObject => this;
-    public Transform transform => (Transform)comps[0];
+    public GameObject(string name) { this.name = name; gameObject = this; comps.Add(new Transform { gameObject = this }); all.Add(this); }
+    public new Transform transform => (Transform)comps[0];
     public void SetActive(bool value) => activeSelf = value;
-    public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-    public T[] GetComponentsInChildren<T>() => comps.OfType<T>().Concat(transform.children.SelectMany(c => c.GetComponentsInChildren<T>())).ToArray();
 
     public T AddComponent<T>() where T : Component, new() {
       var c = new T { gameObject = this, name = name };
@@ -98,9 +95,9 @@ namespace UnityEngine {
     internal bool started;
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
-    public T GetComponent<T>() => gameObject.GetComponent<T>();
+    public T GetComponent<T>() => gameObject.comps.OfType<T>().FirstOrDefault();
     public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-    public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+    public T[] GetComponentsInChildren<T>() => gameObject.comps.OfType<T>().Concat(transform.children.SelectMany(c => c.GetComponentsInChildren<T>())).ToArray();
     public T GetComponentInParent<T>() => GetComponent<T>() is T c ? c : transform.parent is null ? default : transform.parent.GetComponentInParent<T>();
     public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
   }
@@ -134,7 +131,6 @@ namespace UnityEngine {
     public void SetPositions(Vector3[] values) => values.CopyTo(positions, 0);
   }
 
-  // 800x600 pixels, 50 to a unit.
   public class Camera : Component {
     public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault();
     public Vector3 ScreenToWorldPoint(Vector3 s) => transform.position + new Vector3(s.x - 400, s.y - 300, 0) * 0.02f;
@@ -154,7 +150,6 @@ namespace UnityEngine {
 
     public static void Frame(float step) {
       Time.deltaTime = step;
-      SceneManagement.SceneManager.Load();
       var live = Object.FindObjectsOfType<Component>();
       foreach (var c in live) if (!c.started && c != null) { c.started = true; Call(c, "Start"); }
       Each(live, "FixedUpdate");
@@ -184,18 +179,13 @@ namespace UnityEngine.SceneManagement {
   public struct Scene { public int buildIndex; }
 
   public static class SceneManager {
-    public static Dictionary<string, Action> scenes = new(); // the host's, in build order
-    static string active, next;
+    public static Dictionary<string, Action> scenes = new();
+    static string active;
     public static Scene GetActiveScene() => new() { buildIndex = scenes.Keys.ToList().IndexOf(active) };
     public static void LoadSceneAsync(string name) => LoadScene(name);
-    public static void LoadScene(string name) => next = name;
-
-    internal static void Load() {
-      if (next == null) return;
+    public static void LoadScene(string name) {
       foreach (var g in GameObject.all.ToArray()) Object.Destroy(g);
-      active = next;
-      next = null;
-      scenes[active]();
+      scenes[active = name]();
     }
   }
 }
@@ -206,12 +196,11 @@ namespace UnityEngine.UI {
 }
 
 namespace UnityEngine.InputSystem {
-  public class InputAction {
+  public class InputAction(string binding) {
     internal static List<InputAction> enabled = new();
-    internal string control;
+    internal string control = binding;
     internal float[] value = { };
     public Action<CallbackContext> started, performed, canceled;
-    public InputAction(string binding) => control = binding;
     public void Enable() => enabled.Add(this);
 
     public record struct CallbackContext(float[] value) {

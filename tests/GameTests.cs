@@ -12,7 +12,7 @@ public class GameTests {
   static T Find<T>() => Object.FindObjectsOfType<T>()[0];
   static string Text(string name) => Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().First(t => t.name == name).text;
 
-  // A scene of the example, as the menu leaves it (online or not), run for a while.
+  // A scene of the example, left by the menu online or not, run for a while.
   static Player Load(string scene = "World", bool online = false, float seconds = 0.2f) {
     Program.Register();
     LoadingManager.CONNECTED = LoadingManager.PLAYING_ONLINE = online;
@@ -44,12 +44,9 @@ public class GameTests {
   [Theory, InlineData(true), InlineData(false)]
   public void PlayOnlineLoadsWorld(bool connected) {
     Load("Menu", connected);
-    var button = Find<UnityEngine.UI.Button>();
     LoadingManager.PLAYING_ONLINE = !connected;
-    button.onClick();
-    Assert.Equal((connected, connected), (button != null, LoadingManager.PLAYING_ONLINE));
-    Engine.Run(0.02f);
-    Assert.Equal(2, Scene);
+    Find<UnityEngine.UI.Button>().onClick();
+    Assert.Equal((connected, 2), (LoadingManager.PLAYING_ONLINE, Scene));
   }
 
   [Fact]
@@ -131,7 +128,7 @@ public class GameTests {
     Find<Damager>().info.damage = 100;
     player.transform.position = new Vector3(-3, -0.5f, 0);
     Engine.Run(0.1f);
-    Assert.Equal((-1.9f, Vector2.zero), (player.transform.position.y, Find<Damager>().info.dir));
+    Assert.Equal((-1.9f, 100), (player.transform.position.y, player.Health.health));
   }
 
   [Fact]

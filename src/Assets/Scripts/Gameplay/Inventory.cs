@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 
 public static class Inventory {
-  public static List<ItemSlot> slots = new List<ItemSlot>();
+  public static List<ItemSlot> slots = new();
   public static Action UpdateStats;
-  static Dictionary<string, Stat> stats = new Dictionary<string, Stat>();
+  static Dictionary<string, Stat> stats = new();
 
   public static void PickupItem(ItemSlot slot) {
     var same = slots.Find(s => s.item == slot.item);

@@ -1,10 +1,4 @@
-[System.Serializable]
-public class ItemSlot {
-  public ItemObj item;
-  public int amount;
-
-  public ItemSlot(ItemObj _item, int _amount) {
-    item = _item;
-    amount = _amount;
-  }
+public class ItemSlot(ItemObj item, int amount) {
+  public ItemObj item = item;
+  public int amount = amount;
 }
