@@ -39,7 +39,7 @@ namespace Fusion {
     }
   }
 
-  // Spawned here or offline: this machine has state authority.
+  // Spawned here or offline: state authority is ours.
   public class NetworkObject : MonoBehaviour { public bool HasStateAuthority { get; set; } = true; }
 
   public interface INetworkRunnerCallbacks {

@@ -1,5 +1,5 @@
-// Plain stand-in of the Unity engine and its packages (UnityEngine, .UI, .SceneManagement, .InputSystem,
-// TMPro, Cinemachine), written from the game's calls. Nothing renders; on-screen texts are printed.
+// Plain stand-in of Unity and its packages (UnityEngine, .UI, .SceneManagement, .InputSystem, TMPro,
+// Cinemachine), written from the game's calls. Nothing renders; on-screen texts are printed.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -12,7 +12,7 @@ public class GameTests {
   static T Find<T>() => Object.FindObjectsOfType<T>()[0];
   static string Text(string name) => Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().First(t => t.name == name).text;
 
-  // A scene of the example, left by the menu online or not, run for a while.
+  // A scene of the example, as the menu leaves it, run for a while.
   static Player Load(string scene = "World", bool online = false, float seconds = 0.2f) {
     Program.Register();
     LoadingManager.CONNECTED = LoadingManager.PLAYING_ONLINE = online;
