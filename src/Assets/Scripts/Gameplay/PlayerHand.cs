@@ -62,8 +62,7 @@ public class PlayerHand : MonoBehaviour {
     vcam.m_Lens.OrthographicSize = Mathf.Lerp(vcam.m_Lens.OrthographicSize, zoom, 5 * Time.deltaTime);
     child.gameObject.SetActive(!psm.swimming && !movement.inVoid);
 
-    Vector2 mousePosition = Vector2.zero;
-    mousePosition = Camera.main.ScreenToWorldPoint(aim);
+    Vector2 mousePosition = Camera.main.ScreenToWorldPoint(aim);
     TmousePos.position = mousePosition;
 
     if (psm.swimming) return;
@@ -86,8 +85,7 @@ public class PlayerHand : MonoBehaviour {
 
   public void Rotate() {
     rotate = true;
-    Vector2 mousePosition = Vector2.zero;
-    mousePosition = Camera.main.ScreenToWorldPoint(aim);
+    Vector2 mousePosition = Camera.main.ScreenToWorldPoint(aim);
     TmousePos.position = mousePosition;
 
     mousePosition.x -= transform.position.x; 

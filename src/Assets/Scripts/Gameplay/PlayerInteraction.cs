@@ -18,8 +18,7 @@ public class PlayerInteraction : MonoBehaviour {
 
     input.Player.Interact.started += x => {
       if (touching.Count == 0) return;
-      var cl = Closest();
-      cl.Interact(this);
+      Closest().Interact(this);
     };
   }
 
