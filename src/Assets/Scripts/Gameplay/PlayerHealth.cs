@@ -53,7 +53,7 @@ public class PlayerHealth : MonoBehaviour {
       DeathEffectManager.Instance.Die();
     }
 
-    controlMath = 1 + EaseMethods.OutSine((float)control * 0.01f) * 2.6f;
+    controlMath = 1 + EaseMethods.OutSine(control * 0.01f) * 2.6f;
     if (dmg.damage >= entity.Balance * controlMath) {
       movement.Knock(dmg.dir, dmg.knockStrength);
     }
@@ -80,7 +80,7 @@ public class PlayerHealth : MonoBehaviour {
   }
 
   void Burn() {
-    for (int i = 0, length = 4; i < length; i++) {
+    for (int i = 0; i < 4; i++) {
       this.DOAfter(() => {
         player.Visuals.Dmg();
         movement.Knock(Vector2.zero, 0);
